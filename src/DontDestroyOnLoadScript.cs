@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DontDestroyOnLoadScript : MonoBehaviour {
+
+	void Awake()
+	{
+        DontDestroyOnLoad(gameObject);
+	}
+}
