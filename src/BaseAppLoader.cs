@@ -21,9 +21,8 @@ public static class BaseAppLoader
     #region 缓存
 
     /// <summary>
-    /// Only the first two filelist names are tried, so the fallback "filelist.txt" that is added
-    /// third is never read. The first file that reads successfully stops the loop even if it is
-    /// empty.
+    /// The filelist names are tried in order, the fallback "filelist.txt" last. The first file
+    /// that reads successfully stops the loop even if it is empty.
     /// </summary>
     internal static IEnumerator InitCache()
     {
@@ -42,7 +41,7 @@ public static class BaseAppLoader
         List<string> fnames = new List<string> { fname1, fname2 };
         if (!fnames.Contains(fname3))
             fnames.Add(fname3);
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < fnames.Count; i++)
         {
             string fname = fnames[i];
             string url = basepath + fname;

@@ -121,3 +121,5 @@ class ParseDataThread
         public ParseDataHandler handler;
     }
 }
+
+public delegate void ParseDataHandler(string name, byte[] data);

@@ -1,0 +1,4 @@
+public static class BaseMM
+{
+    public static BigLoading big_loading = new BigLoading();
+}

@@ -1,0 +1,4 @@
+public interface IGamePlugin
+{
+    void Start();
+}

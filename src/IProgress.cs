@@ -1,0 +1,5 @@
+public interface IProgress
+{
+    float GetLoaded();
+    float GetTotal();
+}
