@@ -4,6 +4,7 @@
 // changes; the log goes to the console as it is written.
 using System;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -32,6 +33,7 @@ static class Program
         {
             bool game = SceneManager.GetActiveScene().name == "Game";
             Host.Frame();
+            Thread.Sleep(1);
             string now = string.Join("\n", GUI.drawn);
             if (now != screen)
                 Console.WriteLine("[screen] " + now.Replace("\n", "\n[screen] "));

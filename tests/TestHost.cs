@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using Spark;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -81,6 +82,7 @@ static class TestHost
         for (int i = 0; i < max && !until(); i++)
         {
             Host.Frame();
+            Thread.Sleep(1);
             Seen.AddRange(GUI.drawn);
         }
     }

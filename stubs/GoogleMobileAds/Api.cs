@@ -104,7 +104,8 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             Request = request;
-            _loaded = Load(UnitId, this, OnAdLoaded, OnAdFailedToLoad);
+            _loaded = !string.IsNullOrEmpty(UnitId);
+            Raise(UnitId, this, OnAdLoaded, OnAdFailedToLoad);
         }
 
         public bool IsLoaded()
@@ -123,17 +124,17 @@ namespace GoogleMobileAds.Api
             _loaded = Shown = false;
         }
 
-        internal static bool Load(string unitId, object sender, EventHandler<EventArgs> loaded, EventHandler<AdFailedToLoadEventArgs> failed)
+        internal static void Raise(string unitId, object sender, EventHandler<EventArgs> loaded, EventHandler<AdFailedToLoadEventArgs> failed)
         {
             if (string.IsNullOrEmpty(unitId))
             {
                 if (failed != null)
                     failed(sender, new AdFailedToLoadEventArgs { Message = "No ad unit id" });
-                return false;
             }
-            if (loaded != null)
+            else if (loaded != null)
+            {
                 loaded(sender, EventArgs.Empty);
-            return true;
+            }
         }
     }
 
@@ -158,8 +159,9 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             Request = request;
-            if (InterstitialAd.Load(UnitId, this, OnAdLoaded, OnAdFailedToLoad))
+            if (!string.IsNullOrEmpty(UnitId))
                 Show();
+            InterstitialAd.Raise(UnitId, this, OnAdLoaded, OnAdFailedToLoad);
         }
 
         public void Show()
