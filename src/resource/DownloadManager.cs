@@ -60,6 +60,7 @@ namespace resource
             while (!loader.IsDone)
                 yield return null;
 
+            // cancelled
             if (item.IsDone)
                 yield break;
             _loading.Remove(item);
