@@ -175,10 +175,5 @@ namespace GoogleMobileAds.Api
             Visible = false;
             Console.WriteLine("[ads] banner hidden " + UnitId);
         }
-
-        public void Destroy()
-        {
-            Visible = false;
-        }
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, MiddleCenter, LowerLeft }
+    public enum TextAnchor { UpperLeft, LowerLeft }
 
     public class GUIStyle
     {

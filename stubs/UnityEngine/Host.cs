@@ -17,7 +17,6 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            Time.frameCount++;
             Time.time += Time.deltaTime;
             SceneManagement.SceneManager.Step();
 
@@ -111,7 +110,6 @@ namespace UnityEngine
     {
         public static float time;
         public static float deltaTime = 1f / 30;
-        public static int frameCount;
     }
 
     public static class Application
