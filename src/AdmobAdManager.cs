@@ -43,8 +43,11 @@ public class AdmobAdManager : MonoBehaviour
         {
             Dictionary<string, string> dic = TextParser.ParseUrl(str);
 
-            dic.TryGetValue("appId", out appId);
-            dic.TryGetValue("bannerId", out unit_Id);
+            string id;
+            if (dic.TryGetValue("appId", out id))
+                appId = id;
+            if (dic.TryGetValue("bannerId", out id))
+                unit_Id = id;
             dic.TryGetValue("interstitial_id", out interstitial_Id);
             string temp = string.Empty;
             dic.TryGetValue("isTest", out temp);
@@ -57,7 +60,7 @@ public class AdmobAdManager : MonoBehaviour
     public void ShowInterstitial()
     {
 
-        if (interstitial.IsLoaded())
+        if (interstitial != null && interstitial.IsLoaded())
         {
             interstitial.Show();
         }

@@ -187,6 +187,7 @@ public static class BaseAppLoader
                     Log.LogError("Can not load filelist, url:{0}, error:{1}", url, loader.Error);
                 }
                 _filelist_error = loader.DetailError;
+                loader.Dispose();
                 yield break;
             }
 
@@ -448,7 +449,9 @@ public static class BaseAppLoader
                 {
                     resource.ShaderManager.Add(sdr);
                 }
+                loader.www.assetBundle.Unload(false);
             }
+            loader.Dispose();
         }
 
         FixUIShader("s_DefaultUI_Stencil", "UI/Default", "Default UI Stencil");

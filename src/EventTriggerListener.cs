@@ -23,7 +23,8 @@ public class EventTriggerListener : EventTrigger
 
     public static EventTriggerListener Get(GameObject  go)
     {
-       return go.GetComponent<EventTriggerListener>() ?? go.AddComponent<EventTriggerListener>();
+       EventTriggerListener listener = go.GetComponent<EventTriggerListener>();
+       return listener != null ? listener : go.AddComponent<EventTriggerListener>();
     }
 
     public override void OnBeginDrag(PointerEventData eventData)

@@ -58,6 +58,7 @@ public RenderTexture texture
     }
     private void OnDestroy()
     {
+        Destroy(_texture);
         foreach (var pair in dressObjects)
         {
             if (pair.Value == this)

@@ -22,6 +22,7 @@ public class GameConfigLoader : MonoBehaviour
         {
             cfgs = TextParser.ParseIni(www.text);
         }
+        www.Dispose();
         UnityEngine.SceneManagement.SceneManager.LoadScene("Game");
 
     }

@@ -256,6 +256,7 @@ public class GameLoaderControl
                     if (www.HasError)
                     {
                         SetLoadingStatus("load www failed:" + rel_pathname);
+                        www.Dispose();
                         yield break;
                     }
 
@@ -267,7 +268,7 @@ public class GameLoaderControl
                     {
                         Log.LogInfo("save lcoal dat, fname:{0}", local_dat_fname);
                         ZipUtils.DecompressFast(bytes);
-                        File.WriteAllBytes(local_dat_fname, bytes);
+                        File.WriteAllBytes(local_dat_fname, ori_bytes);
                         local_vi.SetDllVer(remote_version_num);
                     };
                 }
@@ -363,12 +364,14 @@ public class GameLoaderControl
         if (loader.HasError)
         {
             Log.LogInfo("cant load config_str: " + loader.Error);
+            loader.Dispose();
             yield break;
         }
 
         //所有的配置
         Config.cfgs = TextParser.ParseIni(loader.Text, null, ':');
         Log.LogInfo("_LoadPlatformConfig, count:{0}, text:\n{1}", Config.cfgs.Count, loader.Text);
+        loader.Dispose();
         InitLangConfig();
         LocalLang.Load();
 

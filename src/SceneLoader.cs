@@ -35,5 +35,8 @@ public class SceneLoader : IProgress
             yield return null;
         }
         async.allowSceneActivation = true;
+        while (!async.isDone)
+            yield return null;
+        loaded = async.progress;
     }
 }

@@ -37,6 +37,7 @@ public class AdsTests
         Config.cfgs = new Dictionary<string, string>();
         AdmobAdManager ads = new GameObject("ads").AddComponent<AdmobAdManager>();
         ads.ShowBanner();
+        ads.ShowInterstitial();
         Assert.Null(MobileAds.AppId);
         Assert.Null(ads.GetFieldValue("bannerView"));
 

@@ -40,10 +40,9 @@ public class ComponentTests
             progress.Add(loader.GetLoaded());
             Host.Frame();
         }
-        Assert.Equal(new[] { 0f, 0.3f, 0.6f }, progress);
-        Assert.False(TestHost.InGame);
-        Host.Frame();
+        Assert.Equal(new[] { 0f, 0.3f, 0.6f, 0.6f }, progress);
         Assert.True(TestHost.InGame);
+        Assert.Equal(loader.GetTotal(), loader.GetLoaded());
     }
 
     [Fact]

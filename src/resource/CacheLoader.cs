@@ -48,6 +48,7 @@ namespace resource
                     LastError = "Can not load " + fi.rel_pathname + ": " + loader.DetailError;
                     Log.LogError(LastError);
                     HasError = true;
+                    loader.Dispose();
                     break;
                 }
                 CacheManager.SaveFile(fi, loader.Bytes);

@@ -62,11 +62,15 @@ namespace resource
 
             // cancelled
             if (item.IsDone)
+            {
+                loader.Dispose();
                 yield break;
+            }
             _loading.Remove(item);
             if (loader.HasError)
             {
                 item.SetError(loader.DetailError);
+                loader.Dispose();
                 yield break;
             }
             if (save_fi != null)

@@ -127,5 +127,11 @@ namespace UnityEngine
         {
             return _assets.OfType<T>().ToArray();
         }
+
+        // Releases the bundle; the assets loaded from it stay (the game passes false).
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            Destroy(this);
+        }
     }
 }
