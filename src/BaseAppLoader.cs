@@ -475,7 +475,7 @@ public static class BaseAppLoader
     static IEnumerator LoadLuas()
     {
         yield return Task.Call(LoadAndParseDatas(
-            GetShareDataNames(), ParseShareData, ParseShareAsset, "ShareAssets"));
+            GetShareDataNames(), ParseShareData, ParseShareAsset, LoadDataState.ShareAssets));
     }
 
     static void ParseShareAsset(DownloadItem item)
