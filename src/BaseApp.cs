@@ -247,7 +247,6 @@ public static class BaseApp
     // 解析分渠道的信息的匹配
     public static bool ParseConfig(Dictionary<string, string> dict, int id, out string out_path, out string out_code_ver, out string out_res_ver)
     {
-        out_res_ver = null;
         out_path = out_code_ver = out_res_ver = null;
         string dft_value = null;
         string found_value = null;
